@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -55,8 +54,7 @@ namespace Six_Sided_Sanctuary
             }
         }
         public override void save(XmlWriter writer){
-            // The element name written here is "bounce".
-            writer.WriteStartElement("bounce");
+            writer.WriteStartElement("fire");
             writer.WriteAttributeString("x", POS.X.ToString());
             writer.WriteAttributeString("y", POS.Y.ToString());
             writer.WriteAttributeString("z", POS.Z.ToString());

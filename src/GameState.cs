@@ -41,6 +41,7 @@ namespace Six_Sided_Sanctuary
         public static List<Vector3> startelectric = new List<Vector3>();
         public static List<Vector3> endelectric = new List<Vector3>();
         public static bool viewelectric;
+        public static Vector3 SunLightingDirection = new Vector3(-0.5f, -1f, -0.5f);
         public void Update(GameTime gameTime)
         {
             animtimer -= gameTime.ElapsedGameTime.TotalMilliseconds;
@@ -578,6 +579,13 @@ namespace Six_Sided_Sanctuary
                                 int Y31 = int.Parse(reader["y"]);
                                 int Z31 = int.Parse(reader["z"]);
                                 objects.Add(new TrackPanel { POS = new Vector3(X31, Y31, Z31), uid = uidc });
+                                uidc++;
+                                break;
+                            case "fire":
+                                int X32 = int.Parse(reader["x"]);
+                                int Y32 = int.Parse(reader["y"]);
+                                int Z32 = int.Parse(reader["z"]);
+                                objects.Add(new FirePanel { POS = new Vector3(X32, Y32, Z32), uid = uidc });
                                 uidc++;
                                 break;
                         }

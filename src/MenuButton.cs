@@ -1,0 +1,6 @@
+namespace Six_Sided_Sanctuary
+{
+    public class MenuButton
+    {
+    }
+}
