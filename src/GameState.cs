@@ -620,6 +620,7 @@ namespace Six_Sided_Sanctuary
                     levels.Add(reader["name"]);
                 }
             }
+            reader.Close();
             if (!File.Exists("scores.xml"))
             {
                 using (XmlWriter save = XmlWriter.Create("scores.xml"))
@@ -667,6 +668,7 @@ namespace Six_Sided_Sanctuary
                     }
                 }
             }
+            reader.Close();
             // progress gets index i-1 for each finished level. The loop stops before the last
             // level, so the last one's score is never checked. scores must hold at least
             // levels.Count-1 entries, or this loop throws.
@@ -691,6 +693,7 @@ namespace Six_Sided_Sanctuary
                     }
                 }
             }
+            reader.Close();
         }
         /// <summary>
         /// Draws black text with a white outline. Four copies offset by one pixel diagonally go
