@@ -8,19 +8,11 @@ namespace Six_Sided_Sanctuary.Tests
 {
     public class LevelObjectTests
     {
-        static string Row(int from, int to, int y = 0)
-        {
-            string walls = "";
-            for (int x = from; x <= to; x += 2)
-                walls += "<wall x='" + x + "' y='" + y + "' z='0' />";
-            return walls;
-        }
-
         [Fact]
         public void ArrowsFlyAlongTheShootersFacingKillThePlayerInTheirLaneAndStopAtAWall()
         {
             Play play = new Play();
-            play.Level(2, "<start x='0' y='2' z='0' />" + Row(0, 0) + "<arrowshooter x='-6' y='2' z='0' f='1' /><wall x='4' y='2' z='0' />");
+            play.Level(2, "<start x='0' y='2' z='0' />" + Play.Row(0, 0) + "<arrowshooter x='-6' y='2' z='0' f='1' /><wall x='4' y='2' z='0' />");
             float farthest = -6;
             for (int i = 0; i < 60; i++)
             {
@@ -39,7 +31,7 @@ namespace Six_Sided_Sanctuary.Tests
         public void AGravityChangerFlipsGravityTheCameraAndItsHeightOncePerArrival()
         {
             Play play = new Play();
-            play.Level(2, "<start x='0' y='2' z='0' />" + Row(0, 4) + "<gravchanger x='2' y='2' z='0' />" + Row(2, 4, 6));
+            play.Level(2, "<start x='0' y='2' z='0' />" + Play.Row(0, 4) + "<gravchanger x='2' y='2' z='0' />" + Play.Row(2, 4, 6));
             play.Press(Keys.Right, 60);
             Assert.Equal(new Vector3(0, 1, 0), Player.gravity);
             Assert.Equal(new Vector3(0, -1, 0), GameState.CameraUp);
@@ -51,7 +43,7 @@ namespace Six_Sided_Sanctuary.Tests
         public void ATimeButtonKeepsItsDoorOpenForEightSecondsAfterThePlayerLeaves()
         {
             Play play = new Play();
-            play.Level(2, "<start x='0' y='2' z='0' /><door x='6' y='2' z='0' r='90' /><tbutton x='2' y='2' z='0' c='1' />" + Row(0, 8));
+            play.Level(2, "<start x='0' y='2' z='0' /><door x='6' y='2' z='0' r='90' /><tbutton x='2' y='2' z='0' c='1' />" + Play.Row(0, 8));
             MechDoor door = Play.Find<MechDoor>();
             Assert.True(door.solid);
             play.Press(Keys.Right);
@@ -66,7 +58,7 @@ namespace Six_Sided_Sanctuary.Tests
         public void ASpeakerBlocksTheWayAndLoopsTheHubSongUntilDeathStopsIt()
         {
             Play play = new Play();
-            play.Level(2, "<start x='0' y='2' z='0' />" + Row(0, 4) + "<speaker x='4' y='2' z='0' r='90' />");
+            play.Level(2, "<start x='0' y='2' z='0' />" + Play.Row(0, 4) + "<speaker x='4' y='2' z='0' r='90' />");
             SoundEffectInstance song = Game1.seinstances.Single();
             Assert.True(song.IsLooped);
             Assert.Equal(SoundState.Playing, song.State);
@@ -82,7 +74,7 @@ namespace Six_Sided_Sanctuary.Tests
         public void FinishingLevel32LeadsToTheCreditsWhichScrollUp()
         {
             Play play = new Play();
-            play.Level(32, "<start x='0' y='2' z='0' />" + Row(0, 0) + "<finish x='2' y='0' z='0' />");
+            play.Level(32, "<start x='0' y='2' z='0' />" + Play.Row(0, 0) + "<finish x='2' y='0' z='0' />");
             play.Press(Keys.Right, 40);
             Assert.Equal(33, GameState.currentlevel);
             Credits credits = Play.Find<Credits>();

@@ -102,6 +102,17 @@ namespace Six_Sided_Sanctuary.Tests
             Frames(2);
         }
 
+        /// <summary>
+        /// A row of walls along X at z 0.
+        /// </summary>
+        public static string Row(int from, int to, int y = 0, int z = 0)
+        {
+            string walls = "";
+            for (int x = from; x <= to; x += 2)
+                walls += "<wall x='" + x + "' y='" + y + "' z='" + z + "' />";
+            return walls;
+        }
+
         public static Player player
         {
             get { return (Player)GameState.player; }
