@@ -16,6 +16,19 @@ namespace Six_Sided_Sanctuary.Tests
             return Regex.Matches(File.ReadAllText(file), pattern).Count;
         }
 
+        /// <summary>
+        /// Play, two cells right to the first level's pad, and X on it.
+        /// </summary>
+        static Play EnterTheTutorial()
+        {
+            Play play = new Play();
+            play.Start();
+            play.Press(Keys.Right);
+            play.Press(Keys.Right);
+            play.Press(Keys.X, 120);
+            return play;
+        }
+
         [Fact]
         public void PlayLoadsTheOverworldBehindTheCurtainsAndCreatesTheScoreFiles()
         {
@@ -82,11 +95,7 @@ namespace Six_Sided_Sanctuary.Tests
         [Fact]
         public void XOnALevelPadEntersThatLevel()
         {
-            Play play = new Play();
-            play.Start();
-            play.Press(Keys.Right);
-            play.Press(Keys.Right);
-            play.Press(Keys.X, 120);
+            Play play = EnterTheTutorial();
             Assert.Equal(1, GameState.currentlevel);
             Assert.Equal(17, GameState.owlevel);
             Assert.Equal(new Vector3(4, 2, 0), GameState.mappos);
@@ -110,11 +119,7 @@ namespace Six_Sided_Sanctuary.Tests
         [Fact]
         public void CLeavesALevelForTheOverworldAndCOnTheOverworldGoesBackToTheTitle()
         {
-            Play play = new Play();
-            play.Start();
-            play.Press(Keys.Right);
-            play.Press(Keys.Right);
-            play.Press(Keys.X, 120);
+            Play play = EnterTheTutorial();
             Assert.Equal(1, GameState.currentlevel);
             play.Press(Keys.C, 40);
             Assert.Equal(17, GameState.currentlevel);
@@ -127,11 +132,7 @@ namespace Six_Sided_Sanctuary.Tests
         [Fact]
         public void RollingOntoTheFinishKeepsABetterScoreAndTimeAndReturnsToTheOverworld()
         {
-            Play play = new Play();
-            play.Start();
-            play.Press(Keys.Right);
-            play.Press(Keys.Right);
-            play.Press(Keys.X, 120);
+            Play play = EnterTheTutorial();
             foreach (Keys key in new[] { Keys.Right, Keys.Right, Keys.Down, Keys.Right, Keys.Right, Keys.Up, Keys.Right, Keys.Right, Keys.Right })
                 play.Press(key);
             play.Frames(20);

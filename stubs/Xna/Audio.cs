@@ -40,7 +40,7 @@ namespace Microsoft.Xna.Framework.Audio
 
     public class SoundEffectInstance
     {
-        float pitch, volume = 1f;
+        float pitch;
 
         internal SoundEffectInstance() { }
 
@@ -52,13 +52,6 @@ namespace Microsoft.Xna.Framework.Audio
         {
             get => pitch;
             set => pitch = value >= -1 && value <= 1 ? value : throw new ArgumentOutOfRangeException(nameof(value));
-        }
-
-        // 0 .. 1.
-        public float Volume
-        {
-            get => volume;
-            set => volume = value >= 0 && value <= 1 ? value : throw new ArgumentOutOfRangeException(nameof(value));
         }
 
         public void Play() => State = SoundState.Playing;
@@ -130,7 +123,7 @@ namespace Microsoft.Xna.Framework.Audio
         public Cue GetCue(string name)
         {
             if (name == null) throw new ArgumentNullException(nameof(name));
-            Cue cue = new Cue(name);
+            Cue cue = new Cue();
             engine.Add(cue);
             return cue;
         }
@@ -138,9 +131,6 @@ namespace Microsoft.Xna.Framework.Audio
 
     public class Cue
     {
-        internal Cue(string name) { Name = name; }
-
-        public string Name { get; }
         public bool IsPlaying { get; private set; }
 
         public void Play() => IsPlaying = true;

@@ -17,7 +17,7 @@ namespace Microsoft.Xna.Framework.Graphics
         public float MinDepth { get; set; }
         public float MaxDepth { get; set; }
 
-        public Viewport(int x, int y, int width, int height) : this()
+        internal Viewport(int x, int y, int width, int height) : this()
         {
             X = x; Y = y; Width = width; Height = height; MinDepth = 0; MaxDepth = 1;
         }
@@ -231,14 +231,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public void SetValue(Vector3 value) => this.value = value;
         public void SetValue(Matrix value) => this.value = value;
         public void SetValue(Texture value) => this.value = value;
-
-        public bool GetValueBoolean() => Get<bool>();
-        public float GetValueSingle() => Get<float>();
-        public Vector3 GetValueVector3() => Get<Vector3>();
-        public Matrix GetValueMatrix() => Get<Matrix>();
-        public Texture2D GetValueTexture2D() => value == null ? null : Get<Texture2D>();
-
-        T Get<T>() => value is T t ? t : throw new InvalidCastException("The parameter does not hold a " + typeof(T).Name + ".");
     }
 
     // Answers any name: a parameter is made on first use and keeps the value set on it.

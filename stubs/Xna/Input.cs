@@ -34,7 +34,6 @@ namespace Microsoft.Xna.Framework.Input
         internal KeyboardState(Keys[] pressed) { this.pressed = pressed; }
 
         public bool IsKeyDown(Keys key) => pressed != null && Array.IndexOf(pressed, key) >= 0;
-        public bool IsKeyUp(Keys key) => !IsKeyDown(key);
         public Keys[] GetPressedKeys() => pressed == null ? new Keys[0] : (Keys[])pressed.Clone();
     }
 
@@ -78,7 +77,6 @@ namespace Microsoft.Xna.Framework.Input
     // No pad is ever connected.
     public struct GamePadState
     {
-        public bool IsConnected => false;
         public bool IsButtonDown(Buttons button) => false;
     }
 

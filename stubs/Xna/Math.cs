@@ -283,10 +283,10 @@ namespace Microsoft.Xna.Framework
 
     public struct Color : IEquatable<Color>
     {
-        public byte R { get; private set; }
-        public byte G { get; private set; }
-        public byte B { get; private set; }
-        public byte A { get; private set; }
+        internal byte R { get; private set; }
+        internal byte G { get; private set; }
+        internal byte B { get; private set; }
+        internal byte A { get; private set; }
 
         // Components 0..255 (clamped), opaque.
         public Color(int r, int g, int b) : this()
