@@ -12,46 +12,15 @@ namespace Six_Sided_Sanctuary
     /// </summary>
     public class PhysObj : IComparable<PhysObj>
     {
-        private Vector3 pos;
-        private bool locsolid;
-        private bool loctrans;
-        private bool locpriority;
-        private float locheight;
-        private byte locsoundmod;
-
         public int uid;
         public float camdist;
 
-        public virtual Vector3 POS
-        {
-            get { return pos; }
-            set { pos = value; }
-        }
-        public virtual bool solid
-        {
-            get { return locsolid; }
-            set { locsolid = value; }
-        }
-        public virtual bool trans
-        {
-            get { return loctrans; }
-            set { loctrans = value; }
-        }
-        public virtual bool priority
-        {
-            get { return locpriority; }
-            set { locpriority = value; }
-        }
-        public virtual float height
-        {
-            get { return locheight; }
-            set { locheight = value; }
-        }
-        public virtual byte soundmod
-        {
-            get { return locsoundmod; }
-            set { locsoundmod = value; }
-        }
+        public virtual Vector3 POS { get; set; }
+        public virtual bool solid { get; set; }
+        public virtual bool trans { get; set; }
+        public virtual bool priority { get; set; }
+        public virtual float height { get; set; }
+        public virtual byte soundmod { get; set; }
 
         public virtual void Update(GameTime gameTime)
         {
