@@ -156,8 +156,6 @@ namespace Microsoft.Xna.Framework
     // loses the keyboard focus.
     sealed class GameForm : Form
     {
-        const int WM_KEYDOWN = 0x100, WM_SYSKEYDOWN = 0x104;
-
         public GameForm()
         {
             KeyPreview = true;
@@ -165,12 +163,6 @@ namespace Microsoft.Xna.Framework
         }
 
         protected override bool IsInputKey(System.Windows.Forms.Keys keyData) => true;
-
-        protected override bool ProcessCmdKey(ref Message msg, System.Windows.Forms.Keys keyData)
-        {
-            if (msg.Msg == WM_KEYDOWN || msg.Msg == WM_SYSKEYDOWN) Keyboard.SetKey(Map(keyData), true);
-            return base.ProcessCmdKey(ref msg, keyData);
-        }
 
         protected override void OnKeyDown(KeyEventArgs e)
         {
