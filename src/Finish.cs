@@ -118,11 +118,17 @@ namespace Six_Sided_Sanctuary
                         // directly while the arrays above use currentlevel - 1.
                         if (GameState.levels[GameState.currentlevel] != "overworld" && GameState.levels[GameState.currentlevel] != "tutorial")
                         {
-                            WebClient client = new WebClient();
-                            // A blocking request on the game thread; an exception from it is not
-                            // caught here and would skip the level change below.
-                            client.DownloadString("http://highscores.example/highscore.php?mode=submit&name=" + Game1.uid + "&level=" + GameState.levels[GameState.currentlevel] + "&score=" + Player.movecount);
-                            Console.WriteLine("ASD");
+                            // A blocking request on the game thread; a server that cannot be
+                            // reached is let go, so the level change below still runs.
+                            try
+                            {
+                                using (WebClient client = new WebClient())
+                                    client.DownloadString("http://highscores.example/highscore.php?mode=submit&name=" + Game1.uid + "&level=" + GameState.levels[GameState.currentlevel] + "&score=" + Player.movecount);
+                                Console.WriteLine("ASD");
+                            }
+                            catch (WebException)
+                            {
+                            }
                         }
                     }
                 }

@@ -163,7 +163,7 @@ namespace Six_Sided_Sanctuary
                         Vector3.Up);
                     proj = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(45.0f), Game1.aspectRatio, 1, 10000);
                 }
-                graphicsDevice.DepthStencilState = new DepthStencilState() { DepthBufferEnable = true, DepthBufferWriteEnable = true };
+                graphicsDevice.DepthStencilState = DepthStencilState.Default;
                 graphicsDevice.BlendState = BlendState.Opaque;
                 graphicsDevice.RasterizerState = RasterizerState.CullCounterClockwise;
                 graphicsDevice.SamplerStates[0] = SamplerState.PointClamp;
@@ -172,9 +172,8 @@ namespace Six_Sided_Sanctuary
                     CameraPosition = Freecam.pos;
                 Resources.ambeffect.Parameters["View"].SetValue(view);
                 Resources.ambeffect.Parameters["Projection"].SetValue(proj);
-                // Normalizing a zero vector gives no direction, so ViewVector is set to a value
-                // without direction here.
-                Vector3 viewVector = Vector3.Zero;
+                // ViewVector is the direction from the camera to the player.
+                Vector3 viewVector = player.POS - CameraPosition;
                 viewVector.Normalize();
                 Resources.ambeffect.Parameters["ViewVector"].SetValue(viewVector);
                 Resources.ambeffect.Parameters["ModelTexture"].SetValue(Resources.cubeTexture);
@@ -261,9 +260,8 @@ namespace Six_Sided_Sanctuary
                 openFileDialog1.Filter = "XML|*.xml|Plain Text|*.txt";
                 openFileDialog1.FileName = Editor.current;
                 openFileDialog1.Title = "Load map from file";
-                // If the dialog is cancelled, FileName stays at the Editor.current value set
-                // above, so a file with that name is still loaded.
-                openFileDialog1.ShowDialog();
+                // A cancelled dialog leaves the current level as it is.
+                if (openFileDialog1.ShowDialog() != DialogResult.OK) return;
                 Editor.current = Path.GetFileNameWithoutExtension(openFileDialog1.FileName);
                 filepath = openFileDialog1.FileName;
             }
@@ -728,7 +726,7 @@ new Vector2((float)pos.X + 1f, (float)pos.Y + 1f), Color.White);
             graphicsDevice.BlendState = BlendState.AlphaBlend;
             graphicsDevice.RasterizerState = RasterizerState.CullCounterClockwise;
             graphicsDevice.SamplerStates[0] = SamplerState.PointClamp;
-            graphicsDevice.DepthStencilState = new DepthStencilState() { DepthBufferEnable = true, DepthBufferWriteEnable = true };
+            graphicsDevice.DepthStencilState = DepthStencilState.Default;
         }
         public static void DrawLine(SpriteBatch spriteBatch, float width, Color color, Vector3 point1, Vector3 point2, GraphicsDevice graphicsDevice)
         {
@@ -754,7 +752,7 @@ new Vector2((float)pos.X + 1f, (float)pos.Y + 1f), Color.White);
             graphicsDevice.BlendState = BlendState.AlphaBlend;
             graphicsDevice.RasterizerState = RasterizerState.CullCounterClockwise;
             graphicsDevice.SamplerStates[0] = SamplerState.PointClamp;
-            graphicsDevice.DepthStencilState = new DepthStencilState() { DepthBufferEnable = true, DepthBufferWriteEnable = true };
+            graphicsDevice.DepthStencilState = DepthStencilState.Default;
         }
     }
 }

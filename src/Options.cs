@@ -127,9 +127,9 @@ namespace Six_Sided_Sanctuary
                                     MediaPlayer.Pause();
                                 }
                             }
-                            if (sel == 5 && selected[5])
+                            if (sel == 5)
                             {
-                                Game1.graphics.IsFullScreen = true;
+                                Game1.graphics.IsFullScreen = selected[5];
                                 Game1.graphics.ApplyChanges();
                             }
                         }

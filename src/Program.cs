@@ -14,7 +14,17 @@ namespace Six_Sided_Sanctuary
             if (args.Length >= 2)
             {
                 string resp = "";
-                resp = new System.Net.WebClient().DownloadString("http://games.example/gamelog.php?u=" + Uri.EscapeDataString(args[0]) + "&p=" + Uri.EscapeDataString(args[1]));
+                // The name and password go in the body of a POST, not in the address; a server
+                // that cannot be reached counts as a failed login.
+                try
+                {
+                    using (System.Net.WebClient client = new System.Net.WebClient())
+                        resp = System.Text.Encoding.UTF8.GetString(client.UploadValues("http://games.example/gamelog.php", new System.Collections.Specialized.NameValueCollection { { "u", args[0] }, { "p", args[1] } }));
+                }
+                catch (System.Net.WebException)
+                {
+                    resp = "Failure";
+                }
                 if (resp != "Failure")
                 {
                     Game1.online = true;

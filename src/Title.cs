@@ -117,7 +117,15 @@ namespace Six_Sided_Sanctuary
                         else
                         {
                             string s = "";
-                            s = new System.Net.WebClient().DownloadString("http://scores.example/gamelog.php?u=" + Uri.EscapeDataString(Game1.username) + "&p=" + Uri.EscapeDataString(entered));
+                            try
+                            {
+                                using (System.Net.WebClient client = new System.Net.WebClient())
+                                    s = System.Text.Encoding.UTF8.GetString(client.UploadValues("http://scores.example/gamelog.php", new System.Collections.Specialized.NameValueCollection { { "u", Game1.username }, { "p", entered } }));
+                            }
+                            catch (System.Net.WebException)
+                            {
+                                s = "Failure";
+                            }
                             if (s != "Failure")
                             {
                                 Game1.online = true;

@@ -23,13 +23,28 @@ namespace Six_Sided_Sanctuary.Tests
             return server;
         }
 
+        /// <summary>
+        /// Points the game's web requests at a port where no server listens.
+        /// </summary>
+        static void Unreachable()
+        {
+            System.Net.Sockets.TcpListener closed = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", ((IPEndPoint)closed.LocalEndpoint).Port);
+            closed.Stop();
+        }
+
         [Theory]
-        [InlineData("secret", true, "Logged in correctly")]
-        [InlineData("wrong", false, "Could not login")]
-        public void StartingWithAUserAndPasswordLogsInOrSaysItCouldNot(string password, bool online, string message)
+        [InlineData("secret", true, true, "Logged in correctly")]
+        [InlineData("wrong", true, false, "Could not login")]
+        [InlineData("secret", false, false, "Could not login")]
+        public void StartingWithAUserAndPasswordLogsInOrSaysItCouldNot(string password, bool served, bool online, string message)
         {
             Play play = new Play();
-            Serve(play.folder);
+            if (served)
+                Serve(play.folder);
+            else
+                Unreachable();
             // The game runs its own loop here; it is ended once it has started.
             Timer stop = new Timer(_ => Game1.game.Exit(), null, 3000, Timeout.Infinite);
             typeof(Game1).Assembly.GetType("Six_Sided_Sanctuary.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { new[] { "player", password } });
@@ -39,16 +54,25 @@ namespace Six_Sided_Sanctuary.Tests
             Assert.Equal(online ? 1 : 0, Game1.uid);
         }
 
-        [Fact]
-        public void LoggedInABetterScoreIsSentToTheServer()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void LoggedInABetterScoreIsSentToTheServerOrKeptHereWhenItCannotBeReached(bool served)
         {
             Play play = new Play();
-            Serve(play.folder);
+            if (served)
+                Serve(play.folder);
+            else
+                Unreachable();
             Game1.online = true;
             Game1.uid = 1;
             play.Level(2, "<start x='0' y='2' z='0' /><wall x='0' y='0' z='0' /><finish x='2' y='0' z='0' />");
             play.Press(Keys.Right, 40);
-            Assert.Equal("uid 1 level panels score 1" + Environment.NewLine, File.ReadAllText(Path.Combine(play.folder, "submissions.txt")));
+            Assert.Equal(served, File.Exists(Path.Combine(play.folder, "submissions.txt")));
+            if (served)
+                Assert.Equal("uid 1 level panels score 1" + Environment.NewLine, File.ReadAllText(Path.Combine(play.folder, "submissions.txt")));
+            Assert.Equal(1, GameState.scores[1]);
+            Assert.Equal(17, GameState.currentlevel);
         }
     }
 }

@@ -49,11 +49,14 @@ namespace Six_Sided_Sanctuary.Tests
             }
             Assert.Equal(new[] { true, true, true, true, true, true }, new[] { Options.selected[0], Options.selected[1], Options.selected[2], Options.selected[3], Options.selected[4], Options.selected[5] });
             Assert.True(Game1.graphics.IsFullScreen);
+            play.Press(Keys.Up);
+            play.Press(Keys.X);
+            Assert.False(Game1.graphics.IsFullScreen);
             play.Press(Keys.C);
             Assert.Equal(0, Game1.scene);
             string saved = File.ReadAllText("options.xml");
             Assert.Contains("<hints Enabled=\"True\" />", saved);
-            Assert.Contains("<fullscreen Enabled=\"True\" />", saved);
+            Assert.Contains("<fullscreen Enabled=\"False\" />", saved);
         }
 
         [Fact]

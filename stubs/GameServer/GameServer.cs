@@ -1,7 +1,8 @@
 // Stand-in for the game's web server (gamelog.php on games.example and scores.example, highscore.php
 // on highscores.example), which cannot be had. It is a plain replacement, not a rebuild: it listens
-// on 127.0.0.1 as the target of the http_proxy setting, answers logins from accounts.txt beside it
-// (one "user password uid" a line) and records each high-score submission in submissions.txt.
+// on 127.0.0.1 as the target of the http_proxy setting, answers logins posted as a form from
+// accounts.txt beside it (one "user password uid" a line) and records each high-score submission in
+// submissions.txt.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -45,16 +46,23 @@ namespace GameServer
                     StreamReader reader = new StreamReader(stream, Encoding.ASCII);
                     string[] request = (reader.ReadLine() ?? "").Split(' ');
                     string host = "";
+                    int length = 0;
                     for (string line = reader.ReadLine(); !string.IsNullOrEmpty(line); line = reader.ReadLine())
+                    {
                         if (line.StartsWith("Host:", StringComparison.OrdinalIgnoreCase))
                             host = line.Substring(5).Trim();
+                        if (line.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase))
+                            length = int.Parse(line.Substring(15).Trim());
+                    }
+                    char[] form = new char[length];
+                    reader.ReadBlock(form, 0, length);
                     string body = "Not found";
                     int status = 404;
                     if (request.Length >= 2)
                     {
                         // Through a proxy the target is the whole URL; sent directly it is a path.
                         Uri url = request[1].StartsWith("/") ? new Uri("http://" + host + request[1]) : new Uri(request[1]);
-                        string answer = Answer(url);
+                        string answer = Answer(url, new string(form));
                         if (answer != null)
                         {
                             body = answer;
@@ -71,23 +79,19 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The reply to one request, or null for a page the server does not have.
+        /// The reply to one request, or null for a page the server does not have. A login takes
+        /// its name and password from the posted form alone.
         /// </summary>
-        public string Answer(Uri url)
+        public string Answer(Uri url, string form)
         {
-            Dictionary<string, string> query = new Dictionary<string, string> { { "u", null }, { "p", null }, { "mode", null }, { "name", null }, { "level", null }, { "score", null } };
-            foreach (string pair in url.Query.TrimStart('?').Split('&'))
-            {
-                string[] kv = pair.Split(new[] { '=' }, 2);
-                if (kv.Length == 2)
-                    query[Uri.UnescapeDataString(kv[0])] = Uri.UnescapeDataString(kv[1].Replace('+', ' '));
-            }
+            Dictionary<string, string> query = Fields(url.Query.TrimStart('?'));
+            Dictionary<string, string> login = Fields(form);
             if (url.AbsolutePath == "/gamelog.php")
             {
                 foreach (string line in File.ReadAllLines(Path.Combine(folder, "accounts.txt")))
                 {
                     string[] account = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                    if (account.Length == 3 && account[0] == query["u"] && account[1] == query["p"])
+                    if (account.Length == 3 && account[0] == login["u"] && account[1] == login["p"])
                         return account[2];
                 }
                 return "Failure";
@@ -100,6 +104,18 @@ namespace GameServer
                 return "Recorded " + record;
             }
             return null;
+        }
+
+        static Dictionary<string, string> Fields(string text)
+        {
+            Dictionary<string, string> fields = new Dictionary<string, string> { { "u", null }, { "p", null }, { "mode", null }, { "name", null }, { "level", null }, { "score", null } };
+            foreach (string pair in text.Split('&'))
+            {
+                string[] kv = pair.Split(new[] { '=' }, 2);
+                if (kv.Length == 2)
+                    fields[Uri.UnescapeDataString(kv[0])] = Uri.UnescapeDataString(kv[1].Replace('+', ' '));
+            }
+            return fields;
         }
     }
 }
