@@ -218,9 +218,9 @@ namespace Six_Sided_Sanctuary
                 solid = true;
                 canpush = false;
             }
-            // moved must land exactly on 8; with mustspeed 2 it goes 2, 4, 6, 8, while an odd
-            // start would skip it and never stop.
-            if (moved == 8)
+            // moved ends the push at 8 or past it; with mustspeed 2 it goes 2, 4, 6, 8, while an
+            // odd start goes on to 9.
+            if (moved >= 8)
             {
                 moving = 0;
                 moved = 0;

@@ -175,7 +175,7 @@ namespace Six_Sided_Sanctuary
                 c.getstate();
                 if (c.keypressed(Options.controlkeys[8]) || c.keypressed(Buttons.A))
                 {
-                    if (!GameState.leavelevel && GameState.currentlevel == 17 || GameState.currentlevel == 29 || GameState.currentlevel == 28)
+                    if (!GameState.leavelevel && (GameState.currentlevel == 17 || GameState.currentlevel == 29 || GameState.currentlevel == 28))
                         GameState.owlevel = GameState.currentlevel;
                     GameState.leavelevel = true;
                     // Saves where the player stood, except for theme 1, so it can be used again

@@ -81,8 +81,8 @@ namespace Six_Sided_Sanctuary
             if (GameState.progress.Contains(section))
             {
                 // Sinks 0.02 per update until 2.0 in total, about 100 updates, which matches the
-                // reported height of 2. Sinking is paused while editing, so the gate's saved
-                // position is not the sunk one.
+                // reported height of 2. Sinking is paused while editing, and save adds the sunk
+                // depth back, so the gate's saved position is not the sunk one.
                 if (sunk < 2.0f && !GameState.editing)
                 {
                     sunk += 0.02f;
@@ -127,7 +127,7 @@ namespace Six_Sided_Sanctuary
             writer.WriteStartElement("mapg");
 
             writer.WriteAttributeString("x", POS.X.ToString());
-            writer.WriteAttributeString("y", POS.Y.ToString());
+            writer.WriteAttributeString("y", (POS.Y + sunk).ToString());
             writer.WriteAttributeString("z", POS.Z.ToString());
             writer.WriteAttributeString("r", yrot.ToString());
             // The section is written as its byte value; the other attributes use the current

@@ -115,6 +115,7 @@ namespace Six_Sided_Sanctuary
                     cubeToDraw.sides[2, 0] = 1;
                     cubeToDraw.sides[3, 0] = 1;
                     cubeToDraw.isConstructed = false;
+                    yrot = MathHelper.ToRadians(0);
                 }
                 if (left && back)
                 {

@@ -140,7 +140,7 @@ namespace Six_Sided_Sanctuary
                 // Shrinking is per frame, not per millisecond. For example, a size of 1 with a
                 // shrink of 0.05 reaches zero after 20 frames.
                 size -= shrink;
-                cubeToDraw.Size = size;
+                cubeToDraw.Size = new Vector3(0.1f, 0.1f, 0.1f) + size;
                 cubeToDraw.isConstructed = false;
             }
 

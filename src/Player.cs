@@ -351,7 +351,7 @@ namespace Six_Sided_Sanctuary
                 // While live, each frame of a roll appends the current direction, so one roll
                 // leaves a run of equal bytes; a zero is added once after a roll ends, giving a
                 // separator between runs.
-                if ((recordedmove == false && moverec.Count > 0 && moverec[0] != 0) || moving != 0)
+                if ((recordedmove == false && moverec.Count > 0 && moverec[moverec.Count - 1] != 0) || moving != 0)
                 {
                     moverec.Add(moving);
                     recordedmove = true;
@@ -418,8 +418,8 @@ namespace Six_Sided_Sanctuary
                 intrans = true;
                 MediaPlayer.Stop();
             }
-            // On these levels a new song is only chosen here; it starts when the player below
-            // finds the media stopped.
+            // On these levels a new song is chosen and started here, so the player below does not
+            // find the media stopped and put a grassy song in its place.
             if ((GameState.currentlevel == 18 || GameState.currentlevel == 32 || GameState.currentlevel == 27 || GameState.currentlevel == 25 || GameState.currentlevel == 24 || GameState.currentlevel == 23 || GameState.currentlevel == 22 || GameState.currentlevel == 31) && Options.selected[4] == true && TransitionHandler.changedaftertrans == false && !GameState.editing)
             {
                 intrans = true;
@@ -429,12 +429,16 @@ namespace Six_Sided_Sanctuary
                 if (rand == 1) song = Resources.metasong2;
                 if (rand == 2) song = Resources.citysong1;
                 if (rand == 3) song = Resources.citysong2;
+                MediaPlayer.Play(song);
+                MediaPlayer.IsRepeating = true;
                 TransitionHandler.changedaftertrans = true;
             }
             if ((GameState.currentlevel == 29 || GameState.currentlevel == 30) && Options.selected[4] == true && TransitionHandler.changedaftertrans == false && !GameState.editing)
             {
                 intrans = true;
                 song = Resources.templesong;
+                MediaPlayer.Play(song);
+                MediaPlayer.IsRepeating = true;
                 TransitionHandler.changedaftertrans = true;
             }
             // The intro song plays once without repeat; after it stops, a random grassy song is
@@ -486,7 +490,7 @@ namespace Six_Sided_Sanctuary
 
             if (gameTime != null)
                 intervaltimer -= gameTime.ElapsedGameTime.TotalMilliseconds;
-            if (dead)
+            if (dead && gameTime != null)
                 deathcounter -= gameTime.ElapsedGameTime.TotalMilliseconds;
             if (intervaltimer < 0)
                 ispause = false;
@@ -495,7 +499,8 @@ namespace Six_Sided_Sanctuary
             // after, so the antigravity code must set it again each frame.
             if (bobble)
             {
-                bobbletimer -= gameTime.ElapsedGameTime.TotalMilliseconds;
+                if (gameTime != null)
+                    bobbletimer -= gameTime.ElapsedGameTime.TotalMilliseconds;
 
                 if (bobbletimer <= 0)
                 {
@@ -730,10 +735,10 @@ namespace Six_Sided_Sanctuary
             {
                 if (orgcangrav)
                 {
+                    bobble = true;
                     particletimer -= gameTime.ElapsedGameTime.TotalMilliseconds;
                     if (particletimer <= 0)
                     {
-                        bobble = true;
                         Vector3 pARpos = pos;
                         pARpos.Y += gravity.Y;
 
@@ -1162,11 +1167,14 @@ namespace Six_Sided_Sanctuary
                 gravity = new Vector3(0f, -1f, 0f);
                 GameState.CameraUp = Vector3.Up;
 
-                // Looping sound instances are stopped and cleared so they do not carry into the
-                // reloaded level.
+                // Looping sound instances are stopped, disposed and cleared so they do not carry
+                // into the reloaded level.
                 foreach (SoundEffectInstance sei in Game1.seinstances)
                     if (sei != null)
+                    {
                         sei.Stop();
+                        sei.Dispose();
+                    }
                 Game1.seinstances.Clear();
             }
         }

@@ -66,7 +66,7 @@ namespace Six_Sided_Sanctuary
             graphicsDevice.BlendState = BlendState.AlphaBlend;
             // Depth test on with depth writes off, as is usual for alpha-blended geometry, so the
             // draw order below decides what shows through.
-            graphicsDevice.DepthStencilState = new DepthStencilState() { DepthBufferEnable = true, DepthBufferWriteEnable = false };
+            graphicsDevice.DepthStencilState = DepthStencilState.DepthRead;
             graphicsDevice.RasterizerState = RasterizerState.CullCounterClockwise;
 
             ManualCube [] CUBES = new ManualCube[2];

@@ -64,7 +64,7 @@ namespace Six_Sided_Sanctuary
             {
                 on = false;
                 Random rand2 = new Random();
-                int sound = rand2.Next(0, 2);
+                int sound = rand2.Next(0, 3);
                 if (sound == 0)
                     Resources.Ventstart1.Play();
                 if (sound == 1)
@@ -77,8 +77,13 @@ namespace Six_Sided_Sanctuary
             }
             if (on && (effectinst == null || effectinst.State == SoundState.Stopped))
             {
+                if (effectinst != null)
+                {
+                    Game1.seinstances.Remove(effectinst);
+                    effectinst.Dispose();
+                }
                 Random rand2 = new Random();
-                int sound = rand2.Next(0, 2);
+                int sound = rand2.Next(0, 3);
                 if (sound == 0)
                     effectinst = Resources.Ventloop1.CreateInstance();
                 if (sound == 1)

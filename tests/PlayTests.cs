@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Media;
 using Xunit;
 
 namespace Six_Sided_Sanctuary.Tests
@@ -114,6 +115,23 @@ namespace Six_Sided_Sanctuary.Tests
             Assert.Equal(0, Player.movecount);
             play.Press(Keys.Down, 130);
             Assert.Equal(new Vector3(0, 2, 0), Play.player.POS);
+            // A start more than 15 above every wall read so far dies as it is placed.
+            play.Level(3, "<start x='0' y='18' z='0' /><wall x='0' y='0' z='0' />");
+            Assert.NotNull(Play.Find<Particle>());
+        }
+
+        [Theory]
+        [InlineData(18)]
+        [InlineData(29)]
+        public void WithMusicOnACityOrTempleLevelPlaysItsOwnSong(int level)
+        {
+            Play play = new Play();
+            Options.selected[4] = true;
+            play.Level(level, Floor);
+            play.Frames(5);
+            Song[] own = level == 29 ? new[] { Resources.templesong } : new[] { Resources.metasong1, Resources.metasong2, Resources.citysong1, Resources.citysong2 };
+            Assert.Contains(Player.song, own);
+            Assert.Equal(MediaState.Playing, MediaPlayer.State);
         }
 
         [Fact]

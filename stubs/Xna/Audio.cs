@@ -38,7 +38,7 @@ namespace Microsoft.Xna.Framework.Audio
         public SoundEffectInstance CreateInstance() => new SoundEffectInstance();
     }
 
-    public class SoundEffectInstance
+    public class SoundEffectInstance : IDisposable
     {
         float pitch;
 
@@ -56,6 +56,7 @@ namespace Microsoft.Xna.Framework.Audio
 
         public void Play() => State = SoundState.Playing;
         public void Stop() => State = SoundState.Stopped;
+        public void Dispose() => Stop();
 
         public void Apply3D(AudioListener listener, AudioEmitter emitter)
         {
