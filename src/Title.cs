@@ -32,7 +32,7 @@ namespace Six_Sided_Sanctuary
         byte subsel = 0;
         Vector2 drawPosition = new Vector2(234, 313);
 
-        ControlState prevstate;
+        ControlState prevstate = new ControlState();
 
         double scrolltimer = 200;
 
