@@ -12,26 +12,23 @@ namespace Six_Sided_Sanctuary.Tests
     {
         /// <summary>
         /// Starts the server stand-in on a free port and points the game's web requests at it, as
-        /// the http_proxy setting does for the program.
+        /// the http_proxy setting does for the program; unserved, they go to a port where no
+        /// server listens.
         /// </summary>
-        static GameServer.Server Serve(string folder)
+        static void Serve(string folder, bool served)
         {
+            if (!served)
+            {
+                System.Net.Sockets.TcpListener closed = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+                closed.Start();
+                WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", ((IPEndPoint)closed.LocalEndpoint).Port);
+                closed.Stop();
+                return;
+            }
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "accounts.txt"), Path.Combine(folder, "accounts.txt"), true);
             GameServer.Server server = new GameServer.Server(folder, 0);
             new Thread(server.Run) { IsBackground = true }.Start();
             WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", server.Port);
-            return server;
-        }
-
-        /// <summary>
-        /// Points the game's web requests at a port where no server listens.
-        /// </summary>
-        static void Unreachable()
-        {
-            System.Net.Sockets.TcpListener closed = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-            closed.Start();
-            WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", ((IPEndPoint)closed.LocalEndpoint).Port);
-            closed.Stop();
         }
 
         [Theory]
@@ -41,10 +38,7 @@ namespace Six_Sided_Sanctuary.Tests
         public void StartingWithAUserAndPasswordLogsInOrSaysItCouldNot(string password, bool served, bool online, string message)
         {
             Play play = new Play();
-            if (served)
-                Serve(play.folder);
-            else
-                Unreachable();
+            Serve(play.folder, served);
             // The game runs its own loop here; it is ended once it has started.
             Timer stop = new Timer(_ => Game1.game.Exit(), null, 3000, Timeout.Infinite);
             typeof(Game1).Assembly.GetType("Six_Sided_Sanctuary.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { new[] { "player", password } });
@@ -60,10 +54,7 @@ namespace Six_Sided_Sanctuary.Tests
         public void LoggedInABetterScoreIsSentToTheServerOrKeptHereWhenItCannotBeReached(bool served)
         {
             Play play = new Play();
-            if (served)
-                Serve(play.folder);
-            else
-                Unreachable();
+            Serve(play.folder, served);
             Game1.online = true;
             Game1.uid = 1;
             play.Level(2, "<start x='0' y='2' z='0' /><wall x='0' y='0' z='0' /><finish x='2' y='0' z='0' />");
