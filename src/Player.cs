@@ -1167,14 +1167,11 @@ namespace Six_Sided_Sanctuary
                 gravity = new Vector3(0f, -1f, 0f);
                 GameState.CameraUp = Vector3.Up;
 
-                // Looping sound instances are stopped, disposed and cleared so they do not carry
-                // into the reloaded level.
+                // Looping sound instances are disposed, which stops them, and cleared so they do
+                // not carry into the reloaded level.
                 foreach (SoundEffectInstance sei in Game1.seinstances)
                     if (sei != null)
-                    {
-                        sei.Stop();
                         sei.Dispose();
-                    }
                 Game1.seinstances.Clear();
             }
         }
